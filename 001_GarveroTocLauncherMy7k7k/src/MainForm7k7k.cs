@@ -56,7 +56,7 @@ namespace Garvero.Toc.Launcher.My7k7k
             {
                 MessageBox.Show("登陆失败，验证账户失败！");
                 Logger.Error("登陆失败，验证账户失败，参数为空");
-                CompassApi.SendLauncher(LauncherType.CLIENT_ENTER, OperateStatusType.OST_FAIL, null, ErrorCode.GAME_ENTER_PARAM_EMPTY.ToString());
+                CompassApi.SendLauncher(LauncherType.CLIENT_ENTER, OperateStatusType.Fail, null, ErrorCode.GAME_ENTER_PARAM_EMPTY.ToString());
             }
             else
             {
@@ -94,7 +94,7 @@ namespace Garvero.Toc.Launcher.My7k7k
                 catch (Exception exception)
                 {
                     Logger.Error("启动游戏失败，" + exception);
-                    CompassApi.SendLauncher(LauncherType.CLIENT_ENTER, OperateStatusType.OST_FAIL, userid, ErrorCode.GAME_ENTER_FAILED.ToString());
+                    CompassApi.SendLauncher(LauncherType.CLIENT_ENTER, OperateStatusType.Fail, userid, ErrorCode.GAME_ENTER_FAILED.ToString());
                 }
                 this.closeBtn_Click(null, null);
             }
@@ -479,9 +479,10 @@ namespace Garvero.Toc.Launcher.My7k7k
             get
             {
                 CreateParams createParams = base.CreateParams;
-                if (base.WindowState == FormWindowState.Normal)
+                if ((base.WindowState == FormWindowState.Normal) && ((this.m_BgForm == null) || !this.m_BgForm.Visible))
                 {
-                    base.Opacity = 0.0;
+                    if (base.Opacity != 0.0)// Mono的Opacity会再次读取CreateParams
+                        base.Opacity = 0.0;
                     if (this.m_BgForm != null)
                     {
                         this.m_BgForm.WindowState = FormWindowState.Normal;

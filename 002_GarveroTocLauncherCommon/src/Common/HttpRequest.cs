@@ -51,7 +51,17 @@ namespace Garvero.Toc.Launcher.Common.Common
                         request.Timeout = timeout.Value;
                     if ( !string.IsNullOrEmpty(userAgent) )
                         request.UserAgent = userAgent;
-                    request.BeginGetResponse(null, null);
+                    request.BeginGetResponse(ar =>
+                    {
+                        try
+                        {
+                            request.EndGetResponse(ar).Close();// 关闭响应，释放连接
+                        }
+                        catch ( System.Exception ex )
+                        {
+                            Logger.Error("上传罗盘数据失败，url=" + url + "." + ex);
+                        }
+                    }, null);
             }
             catch ( System.Exception ex )
             {
