@@ -446,7 +446,7 @@ namespace Garvero.Toc.Launcher.My7k7k
 
         private void forumBtn_Click(object sender, EventArgs e)
         {
-            Process.Start("https://jq.qq.com/?_wv=1027&k=5jin7Df");
+            OpenUrl("https://jq.qq.com/?_wv=1027&k=5jin7Df");
         }
 
         private void minBtn_Click(object sender, EventArgs e)
@@ -461,17 +461,29 @@ namespace Garvero.Toc.Launcher.My7k7k
 
         private void officialBtn_Click(object sender, EventArgs e)
         {
-            Process.Start("http://news.gameportal.example/ybgc");
+            OpenUrl("http://news.gameportal.example/ybgc");
+        }
+
+        private static void OpenUrl(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start("xdg-open", url);// Mono的Process.Start(url)不会调用系统的打开程序
+            }
+            else
+            {
+                Process.Start(url);
+            }
         }
 
         private void payBtn_Click(object sender, EventArgs e)
         {
-            Process.Start("http://pay.web.gameportal.example/ybgc");
+            OpenUrl("http://pay.web.gameportal.example/ybgc");
         }
 
         private void serviceBtn_Click(object sender, EventArgs e)
         {
-            Process.Start("http://web.gameportal.example/kf/");
+            OpenUrl("http://web.gameportal.example/kf/");
         }
 
         protected override CreateParams CreateParams
