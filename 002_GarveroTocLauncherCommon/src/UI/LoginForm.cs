@@ -69,6 +69,8 @@ namespace Garvero.Toc.Launcher.Common.UI
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                return;// Mono没有user32.dll的ReleaseCapture，不能这样拖动窗口
             int SC_MOVE = 0xF010;
             int HTCAPTION = 0x02;
             User32dll.ReleaseCapture();
