@@ -11,10 +11,17 @@ public class MainFormTests
 {
     private static readonly string Home = AppDomain.CurrentDomain.BaseDirectory;
 
+    // the file that a started program writes, once it is there
+    private static string WaitAndRead(string path)
+    {
+        for (int i = 0; i < 100 && !File.Exists(path); i++)
+            Thread.Sleep(100);
+        return File.ReadAllText(path).Trim();
+    }
+
     [Test]
     public void EnterGameStartsTheGameWithItsParams()
     {
-        Environment.CurrentDirectory = Home;
         Directory.CreateDirectory(Path.Combine(Home, "bin"));
         File.Copy(Path.Combine(Home, "../../../../stubs/game/bin/Debug/net48/Launcher.exe"), Path.Combine(Home, "bin/Launcher.exe"), true);
         string started = Path.Combine(Home, "bin/started.txt");
@@ -22,15 +29,15 @@ public class MainFormTests
         MainForm7k7k form = new MainForm7k7k();
         Assert.IsFalse(form.GameUpdateComplete());
         form.fnEnterGame("userid=42&token=a b");
-        for (int i = 0; i < 100 && !File.Exists(started); i++)
-            Thread.Sleep(100);
-        Assert.AreEqual("Params=userid=42&token=a b", File.ReadAllText(started).Trim());
+        Assert.AreEqual("Params=userid=42&token=a b", WaitAndRead(started));
         Directory.Delete(Path.Combine(Home, "bin"), true);
     }
 
     [Test]
     public void MissingGameSendsFailureWithUserId()
     {
+        if (Directory.Exists(Path.Combine(Home, "bin")))
+            Directory.Delete(Path.Combine(Home, "bin"), true);
         using (TestServer server = new TestServer())
         {
             new MainForm7k7k().fnEnterGame("userid=42&token=abc");
@@ -47,8 +54,6 @@ public class MainFormTests
         Environment.SetEnvironmentVariable("PATH", dir + ":" + Environment.GetEnvironmentVariable("PATH"));
         MainForm7k7k form = new MainForm7k7k();
         typeof(MainForm7k7k).GetMethod("forumBtn_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
-        for (int i = 0; i < 50 && !File.Exists(Path.Combine(dir, "opened.txt")); i++)
-            Thread.Sleep(100);
-        Assert.AreEqual("https://jq.qq.com/?_wv=1027&k=5jin7Df", File.ReadAllText(Path.Combine(dir, "opened.txt")).Trim());
+        Assert.AreEqual("https://jq.qq.com/?_wv=1027&k=5jin7Df", WaitAndRead(Path.Combine(dir, "opened.txt")));
     }
 }

@@ -4,19 +4,15 @@ using NUnit.Framework.Api;
 using NUnit.Framework.Interfaces;
 using NUnit.Framework.Internal;
 
-// Runs the tests of this assembly and prints "N passed, N failed".
+// Runs the tests of this assembly and prints each test's result, then "N passed, N failed".
 static class Program
 {
-    class Listener : ITestListener
+    static void Print(ITestResult result)
     {
-        public void TestStarted(ITest test) { }
-        public void TestOutput(TestOutput output) { }
-        public void SendMessage(TestMessage message) { }
-        public void TestFinished(ITestResult result)
-        {
-            if (!result.Test.IsSuite)
-                Console.WriteLine(result.ResultState.Status + " " + result.Test.FullName + " " + result.Message);
-        }
+        if (!result.Test.IsSuite)
+            Console.WriteLine(result.ResultState.Status + " " + result.Test.FullName + " " + result.Message);
+        foreach (ITestResult child in result.Children)
+            Print(child);
     }
 
     [STAThread]
@@ -24,7 +20,8 @@ static class Program
     {
         var runner = new NUnitTestAssemblyRunner(new DefaultTestAssemblyBuilder());
         runner.Load(typeof(Program).Assembly, new Dictionary<string, object>());
-        ITestResult result = runner.Run(new Listener(), TestFilter.Empty);
+        ITestResult result = runner.Run(TestListener.NULL, TestFilter.Empty);
+        Print(result);
         Console.WriteLine(result.PassCount + " passed, " + result.FailCount + " failed");
         Environment.Exit(result.FailCount == 0 && result.PassCount > 0 ? 0 : 1);// 更新线程不是后台线程时也要结束
         return 0;
