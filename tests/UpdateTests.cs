@@ -115,7 +115,8 @@ public class UpdateTests
         Assert.IsTrue(res.IsSuccess(), res.CodeMsg);
         Assert.AreEqual(3, res.Obj);
         Assert.AreEqual("1", File.ReadAllText("bin/data/base.txt"));
-        CollectionAssert.DoesNotContain(m_Server.Requests, "/g/2.zip");
+        lock (m_Server.Requests)
+            CollectionAssert.DoesNotContain(m_Server.Requests, "/g/2.zip");
         StringAssert.Contains("zipname=all3", m_Server.Compass("gameupdate", 3)[1]);
 
         res = Game(3, null, out progress);
@@ -132,7 +133,8 @@ public class UpdateTests
         Assert.AreEqual(3, res.Obj);
         Assert.AreEqual("3", File.ReadAllText("bin/data/v.txt"));
         Assert.IsFalse(File.Exists("bin/data/base.txt"));
-        CollectionAssert.DoesNotContain(m_Server.Requests, "/g/all3.zip");
+        lock (m_Server.Requests)
+            CollectionAssert.DoesNotContain(m_Server.Requests, "/g/all3.zip");
         StringAssert.Contains("zipname=2_3", m_Server.Compass("gameupdate", 3)[1]);
     }
 

@@ -6,6 +6,7 @@ dotnet build stubs/game/Game.csproj -v q -nologo
 dotnet build tests/Tests.csproj -v q -nologo
 if [ -z "$DISPLAY" ]; then
   Xvfb :98 -screen 0 1280x800x24 & xvfb=$!; export DISPLAY=:98; sleep 1
+  openbox & sleep 1  # minimizing a window needs a window manager
 fi
 status=0
 mono tests/bin/Debug/net48/Tests.exe || status=$?

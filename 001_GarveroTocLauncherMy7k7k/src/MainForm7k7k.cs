@@ -441,6 +441,7 @@ namespace Garvero.Toc.Launcher.My7k7k
 
         private void closeBtn_Click(object sender, EventArgs e)
         {
+            base.Close();// Mono的Application.Exit不触发FormClosed，先关闭本窗口以保存配置
             Application.Exit();
         }
 

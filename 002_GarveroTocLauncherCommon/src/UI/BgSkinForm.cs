@@ -22,11 +22,14 @@ namespace Garvero.Toc.Launcher.Common.UI
             this.ClientSize = skin.Size;
             this.Location = owner.Location;
             this.Text = owner.Text;
+            owner.Resize += delegate { if (owner.WindowState == FormWindowState.Minimized) this.Visible = false; };
         }
 
+        // X11下主窗口的最小化稍后才到，那时由主窗口的Resize隐藏
         public void OnVisibleChanged(bool visible)
         {
-            this.Visible = visible;
+            if (visible || m_Owner.WindowState == FormWindowState.Minimized)
+                this.Visible = visible;
         }
 
         protected override void OnActivated(EventArgs e)
