@@ -115,6 +115,7 @@ public class UpdateTests
         Assert.IsTrue(res.IsSuccess(), res.CodeMsg);
         Assert.AreEqual(3, res.Obj);
         Assert.AreEqual("1", File.ReadAllText("bin/data/base.txt"));
+        Assert.AreEqual(progress.m_MaxValue, progress.m_Value);
         lock (m_Server.Requests)
             CollectionAssert.DoesNotContain(m_Server.Requests, "/g/2.zip");
         StringAssert.Contains("zipname=all3", m_Server.Compass("gameupdate", 3)[1]);
