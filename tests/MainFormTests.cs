@@ -79,7 +79,7 @@ public class MainFormTests
         MainForm7k7k form = new MainForm7k7k();
         form.Show();
         Assert.IsFalse(form.GameUpdateComplete());
-        Pump(() => server.Compass("gameupdate", 0).Count >= 4);
+        Pump(form.GameUpdateComplete);
         return form;
     }
 

@@ -22,7 +22,7 @@ namespace Garvero.Toc.Launcher.Common.UI
             this.ClientSize = skin.Size;
             this.Location = owner.Location;
             this.Text = owner.Text;
-            owner.Resize += delegate { if (owner.WindowState == FormWindowState.Minimized) this.Visible = false; };
+            owner.Resize += delegate { this.OnVisibleChanged(false); };
         }
 
         // X11下主窗口的最小化稍后才到，那时由主窗口的Resize隐藏
