@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
+using Garvero.Toc.Launcher.Common.Common;
 using Garvero.Toc.Launcher.Common.Config;
 using Garvero.Toc.Launcher.My7k7k;
 using NUnit.Framework;
@@ -70,7 +71,7 @@ public class MainFormTests
         TestServer.TempDir();
         byte[] all = TestServer.Zip("Launcher.exe", "game");
         server.Files["/g/all1.zip"] = all;
-        server.Text("/g/version.txt", "url=" + server.Url + "g/\r\nresall1=" + TestServer.Md5(all) + "|" + all.Length + "\r\n");
+        server.Text("/g/version.txt", "url=" + server.Url + "g/\r\nresall1=" + MD5Helper.GetMD5Bytes(all) + "|" + all.Length + "\r\n");
         Directory.CreateDirectory("config");
         File.WriteAllText("config/server.ini", "game.url=" + server.Url + "g/version.txt\ncompass.url=" + server.Url + "compass/\n");
         Directory.CreateDirectory("cache");

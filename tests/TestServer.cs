@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Garvero.Toc.Launcher.Common.Config;
@@ -53,11 +52,6 @@ class TestServer : IDisposable
                 using (var w = new StreamWriter(zip.CreateEntry(nameAndContent[i]).Open()))
                     w.Write(nameAndContent[i + 1]);
         return buf.ToArray();
-    }
-
-    public static string Md5(byte[] data)
-    {
-        return string.Concat(MD5.Create().ComputeHash(data).Select(b => b.ToString("x2")));
     }
 
     // statistics requests of one kind ("launcher" or "gameupdate"), waiting for at least count of them

@@ -38,7 +38,7 @@ public class UpdateTests
     {
         byte[] zip = TestServer.Zip("notes.txt", "launcher 2");
         m_Server.Files["/l/2.zip"] = zip;
-        m_Server.Text("/l/version.txt", "version=2\r\nurl=" + m_Server.Url + "l/\r\nmd5=" + (md5 ?? TestServer.Md5(zip)) + "\r\n");
+        m_Server.Text("/l/version.txt", "version=2\r\nurl=" + m_Server.Url + "l/\r\nmd5=" + (md5 ?? MD5Helper.GetMD5Bytes(zip)) + "\r\n");
         ProgressInfo progress = new ProgressInfo();
         return LauncherUpdator.CheckAndUpdate(curVersion, m_Server.Url + "l/version.txt?2026122510", ref progress);
     }
@@ -101,8 +101,8 @@ public class UpdateTests
         m_Server.Files["/g/all3.zip"] = all;
         m_Server.Files["/g/2.zip"] = d2;
         m_Server.Files["/g/3.zip"] = d3;
-        m_Server.Text("/g/version.txt", "url=" + m_Server.Url + "g/\r\n" + (badMd5Line ?? "resall3=" + TestServer.Md5(all) + "|" + all.Length) + "\r\n"
-            + "res1=00|1\r\nres2=" + TestServer.Md5(d2) + "|" + d2.Length + "\r\nres3=" + TestServer.Md5(d3) + "|" + d3.Length + "\r\n");
+        m_Server.Text("/g/version.txt", "url=" + m_Server.Url + "g/\r\n" + (badMd5Line ?? "resall3=" + MD5Helper.GetMD5Bytes(all) + "|" + all.Length) + "\r\n"
+            + "res1=00|1\r\nres2=" + MD5Helper.GetMD5Bytes(d2) + "|" + d2.Length + "\r\nres3=" + MD5Helper.GetMD5Bytes(d3) + "|" + d3.Length + "\r\n");
         progress = new ProgressInfo();
         return GameUpdator.CheckAndUpdate(curVersion, m_Server.Url + "g/version.txt?2026122510", ref progress);
     }
