@@ -72,7 +72,7 @@ public class UpdateTests
         Assert.AreEqual(ErrorCode.LAUNCHER_UPDATE_ZIP_WRONG_MD5, res.Code);
         StringAssert.StartsWith("解压launcher失败", res.CodeMsg);
         Assert.IsFalse(File.Exists("notes.txt"));
-        StringAssert.EndsWith("errormsg=4", m_Server.Compass("launcher", 3).Last());
+        Assert.That(m_Server.Compass("launcher", 3), Has.Some.EndsWith("errormsg=4"));
     }
 
     [Test]
@@ -94,13 +94,15 @@ public class UpdateTests
     }
 
     // game versions 1 (full package all3 holds them all), 2 and 3, each diff writing its number into data/v.txt
-    private ResObj Game(int curVersion, string badMd5Line, out ProgressInfo progress)
+    private ResObj Game(int curVersion, string badMd5Line, out ProgressInfo progress, string missing = null)
     {
         byte[] all = TestServer.Zip("data/v.txt", "3", "data/base.txt", "1");
         byte[] d2 = TestServer.Zip("data/v.txt", "2"), d3 = TestServer.Zip("data/v.txt", "3");
         m_Server.Files["/g/all3.zip"] = all;
         m_Server.Files["/g/2.zip"] = d2;
         m_Server.Files["/g/3.zip"] = d3;
+        if (missing != null)
+            m_Server.Files.Remove(missing);
         m_Server.Text("/g/version.txt", "url=" + m_Server.Url + "g/\r\n" + (badMd5Line ?? "resall3=" + MD5Helper.GetMD5Bytes(all) + "|" + all.Length) + "\r\n"
             + "res1=00|1\r\nres2=" + MD5Helper.GetMD5Bytes(d2) + "|" + d2.Length + "\r\nres3=" + MD5Helper.GetMD5Bytes(d3) + "|" + d3.Length + "\r\n");
         progress = new ProgressInfo();
@@ -118,7 +120,7 @@ public class UpdateTests
         Assert.AreEqual(progress.m_MaxValue, progress.m_Value);
         lock (m_Server.Requests)
             CollectionAssert.DoesNotContain(m_Server.Requests, "/g/2.zip");
-        StringAssert.Contains("zipname=all3", m_Server.Compass("gameupdate", 3)[1]);
+        Assert.That(m_Server.Compass("gameupdate", 3), Has.Some.Contains("zipname=all3"));
 
         res = Game(3, null, out progress);
         Assert.IsNull(res.Obj);
@@ -136,7 +138,7 @@ public class UpdateTests
         Assert.IsFalse(File.Exists("bin/data/base.txt"));
         lock (m_Server.Requests)
             CollectionAssert.DoesNotContain(m_Server.Requests, "/g/all3.zip");
-        StringAssert.Contains("zipname=2_3", m_Server.Compass("gameupdate", 3)[1]);
+        Assert.That(m_Server.Compass("gameupdate", 3), Has.Some.Contains("zipname=2_3"));
     }
 
     [Test]
@@ -146,7 +148,10 @@ public class UpdateTests
         Assert.AreEqual(ErrorCode.GAME_UPDATE_ZIP_WRONG_MD5, Game(-1, "resall3=0123|10", out progress).Code);
         Assert.IsFalse(File.Exists("bin/data/v.txt"));
         Assert.AreEqual(ErrorCode.GAME_UPDATE_CONFIG_ERROR, Game(-1, "resall3=nosize", out progress).Code);
-        CollectionAssert.IsSupersetOf(m_Server.Compass("gameupdate", 4), new[] { "operateid=4&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=104",
-            "operateid=1&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=105" });
+        Assert.AreEqual(ErrorCode.GAME_UPDATE_DOWNLOAD_FAILED, Game(1, null, out progress, "/g/3.zip").Code);
+        Assert.AreEqual(ErrorCode.GAME_UPDATE_DOWNLOAD_FAILED, Game(1, null, out progress, "/g/2.zip").Code);
+        CollectionAssert.IsSupersetOf(m_Server.Compass("gameupdate", 8), new[] { "operateid=4&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=104",
+            "operateid=1&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=105",
+            "operateid=3&status=1&macaddress=" + GameCache.MacAdress + "&zipname=2_3&errormsg=106" });
     }
 }

@@ -68,7 +68,7 @@ namespace Garvero.Toc.Launcher.Common.AutoUpdate
                         }
                         else if (line.StartsWith("url="))
                         {
-                            info.m_FileUrl = line.Split('=')[1];
+                            info.m_FileUrl = line.Substring("url=".Length);
                         }
                         else if (line.StartsWith("md5="))
                         {

@@ -75,7 +75,7 @@ namespace Garvero.Toc.Launcher.Common.Common
 
         public static void CopyFiles(string srcPath, string destPath, string filter, ref long progress)
         {
-            foreach ( string file in GetFiles(srcPath, "*.*", true) )
+            foreach ( string file in GetFiles(srcPath, "*.*", true) ?? new List<string>() )
             {
                 if ( !string.IsNullOrEmpty(filter) && file.Contains(filter) )
                     continue;
@@ -90,7 +90,7 @@ namespace Garvero.Toc.Launcher.Common.Common
 
         public static void CopyFiles(string srcPath, string destPath, string filter)
         {
-            foreach ( string file in GetFiles(srcPath, "*.*", true) )
+            foreach ( string file in GetFiles(srcPath, "*.*", true) ?? new List<string>() )
             {
                 if ( !string.IsNullOrEmpty(filter) && file.Contains(filter) )
                     continue;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Net;
 using System.IO;
+using System.Web;
 
 namespace Garvero.Toc.Launcher.Common.Common
 {
@@ -127,11 +128,11 @@ namespace Garvero.Toc.Launcher.Common.Common
 				{
 					if ( i > 0 )
 					{
-						buffer.AppendFormat("&{0}={1}", key, parameters[key]);
+						buffer.AppendFormat("&{0}={1}", HttpUtility.UrlEncode(key, requestEncoding), HttpUtility.UrlEncode(parameters[key], requestEncoding));
 					}
 					else
 					{
-						buffer.AppendFormat("{0}={1}", key, parameters[key]);
+						buffer.AppendFormat("{0}={1}", HttpUtility.UrlEncode(key, requestEncoding), HttpUtility.UrlEncode(parameters[key], requestEncoding));
 					}
 					i++;
 				}

@@ -27,7 +27,7 @@ namespace Garvero.Toc.Launcher.Common.Compress
                 if ( !string.IsNullOrEmpty(puid) )
                     builder.Append("&puid=").Append(puid);
                 if ( !string.IsNullOrEmpty(errorMsg) )
-                    builder.Append("&errormsg=" + errorMsg);
+                    builder.Append("&errormsg=" + Uri.EscapeDataString(errorMsg));
 
                 HttpRequest.RequestGetAsync(builder.ToString(), 15000, null);
             }
@@ -61,7 +61,7 @@ namespace Garvero.Toc.Launcher.Common.Compress
                 }
 
                 if ( !string.IsNullOrEmpty(errorMsg) )
-                    builder.Append("&errormsg=" + errorMsg);
+                    builder.Append("&errormsg=" + Uri.EscapeDataString(errorMsg));
 
                 HttpRequest.RequestGetAsync(builder.ToString(), 15000, null);
             }

@@ -32,7 +32,7 @@ namespace Garvero.Toc.Launcher.Common.Config
                     string line = reader.ReadLine();
                     if ( !string.IsNullOrEmpty(line) )
                     {
-                        string[] strs = line.Split(new char[] { '=' });
+                        string[] strs = line.Split(new char[] { '=' }, 2);
                         if ( null == strs || strs.Length < 2 )
                             continue;
 

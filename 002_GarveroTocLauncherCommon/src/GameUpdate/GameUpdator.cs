@@ -65,7 +65,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
                         progress.m_Value += sr.CurrentEncoding.GetBytes(line).Length + 2;
                         if (line.StartsWith("url="))
                         {
-                            downloadUrl = line.Split('=')[1];
+                            downloadUrl = line.Substring("url=".Length);
                         }
                         else if (line.StartsWith("resall"))
                         {
@@ -139,7 +139,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
                 #region download
                 latestInfo.m_FileUrl = downloadUrl;
                 FileHelper.DeleteFiles(tempPath);
-                if(minVersion > curVersion)
+                if(minVersion > curVersion || differDownloadInfos.Count == 0)
                 {
                     FileHelper.DeleteFiles(unzipPath);
                     progress.m_Txt = "正在更新游戏，请稍后...";
@@ -168,6 +168,10 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
                         Logger.Debug("[game update]下载差异包，" + info.FileFullUrl);
                     }
                     mre.WaitOne(-1, true);
+                    if (task.m_Error != null)
+                    {
+                        throw task.m_Error;
+                    }
                     Logger.Debug("[game update]结束下载差异包，当前版本号：" + curVersion);
                 }
                 CompassApi.SendGameUpdate(GameUpdateType.Download, OperateStatusType.Suc, alldownloadInfos, null);
@@ -249,16 +253,25 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
         public ManualResetEvent m_EventX;
         public static Int32 m_CurCount;
         public static Int32 m_MaxCount;
+        public Exception m_Error;
 
         public DownloadTask(Int32 maxCount)
         {
             m_MaxCount = maxCount;
+            m_CurCount = 0;
         }
 
         public void Download(Object obj)
         {
             DownladTaskParam param = (DownladTaskParam)obj;
-            DownloadHelper.DownloadFile(param.m_DownloadInfo.FileFullUrl, param.m_DownloadInfo.SaveFullUrl, ref param.m_ProgressInfo.m_Value);
+            try
+            {
+                DownloadHelper.DownloadFile(param.m_DownloadInfo.FileFullUrl, param.m_DownloadInfo.SaveFullUrl, ref param.m_ProgressInfo.m_Value);
+            }
+            catch (Exception ex)
+            {
+                m_Error = ex;
+            }
             Interlocked.Increment(ref m_CurCount);
             if (m_CurCount == m_MaxCount)
             {

@@ -77,6 +77,10 @@ namespace Garvero.Toc.Launcher.Common.UI
             {
                 components.Dispose();
             }
+            if (disposing && m_BackgroundImage != null)
+            {
+                m_BackgroundImage.Dispose();
+            }
             base.Dispose(disposing);
         }
 
