@@ -13,5 +13,5 @@ if [ -z "$DISPLAY" ]; then
   Xvfb :99 -screen 0 1280x800x24 & export DISPLAY=:99; sleep 1
   if command -v openbox >/dev/null; then openbox & fi  # minimizing a window needs a window manager
 fi
-cd 001_GarveroTocLauncherMy7k7k/bin/Debug/net48
+cd GarveroTocLauncherMy7k7k/bin/Debug/net48
 exec mono Garvero.Toc.Launcher.My7k7k.exe
