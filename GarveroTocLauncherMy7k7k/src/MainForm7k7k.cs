@@ -18,7 +18,7 @@ namespace Garvero.Toc.Launcher.My7k7k
     public class MainForm7k7k : LoginForm
     {
         private BgSkinForm m_BgForm;
-        private IContainer components = (IContainer) null;
+        private IContainer components = null;
         private Label progressLabel;
         private Label versionLabel;
         private PictureBox pictureBox2;
@@ -382,22 +382,19 @@ namespace Garvero.Toc.Launcher.My7k7k
         private void OnBtnImage_Down(object sender, EventArgs e)
         {
             Button button = (Button) sender;
-            Bitmap objB = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "3");
-            button.BackgroundImage = objB;
+            button.BackgroundImage = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "3");
         }
 
         private void OnBtnImage_Hover(object sender, EventArgs e)
         {
             Button button = (Button) sender;
-            Bitmap objA = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "2");
-            button.BackgroundImage = objA;
+            button.BackgroundImage = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "2");
         }
 
         private void OnBtnImage_Leave(object sender, EventArgs e)
         {
             Button button = (Button) sender;
-            Bitmap objB = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "1");
-            button.BackgroundImage = objB;
+            button.BackgroundImage = (Bitmap) Resources.ResourceManager.GetObject(((string) button.Tag) + "1");
         }
 
         protected override void OnLoad(EventArgs e)

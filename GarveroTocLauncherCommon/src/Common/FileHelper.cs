@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.ServiceModel;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 
 namespace Garvero.Toc.Launcher.Common.Common

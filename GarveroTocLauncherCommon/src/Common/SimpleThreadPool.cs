@@ -14,7 +14,7 @@ namespace Garvero.Toc.Launcher.Common.Common
 
         public static void AddTask(WaitCallback callBack, object state)
         {
-            ThreadPool.QueueUserWorkItem(callBack.Invoke, state);
+            ThreadPool.QueueUserWorkItem(callBack, state);
         }
     }
 }

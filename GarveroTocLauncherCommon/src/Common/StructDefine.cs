@@ -62,7 +62,7 @@ namespace Garvero.Toc.Launcher.Common.Common
         /// <returns></returns>
         public bool IsSuccess()
         {
-            return m_ErrorCode == 0;
+            return m_ErrorCode == ErrorCode.SUC;
         }
 
         public int Code
@@ -88,7 +88,7 @@ namespace Garvero.Toc.Launcher.Common.Common
             return new ResObj()
             {
                 CodeMsg = null,
-                Code = 0,
+                Code = ErrorCode.SUC,
                 Obj = null,
             };
         }

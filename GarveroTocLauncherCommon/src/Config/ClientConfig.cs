@@ -9,8 +9,8 @@ namespace Garvero.Toc.Launcher.Common.Config
     /// </summary>
     public class ClientConfig
     {
-        private static string m_TempGameFile = ("./cache/game") + ".conf";
-        private static string m_TempLauncherFile = ("./cache/launcher") + ".conf";
+        private static string m_TempGameFile = "./cache/game.conf";
+        private static string m_TempLauncherFile = "./cache/launcher.conf";
         private const string LAUNCHER_VERSION = "version.launcher";
         private const string GAME_VERSION = "version.game";
 

@@ -13,7 +13,7 @@ namespace Garvero.Toc.Launcher.Common.Config
         private const string SYSTEM_COMPASS_URL = "compass.url";
         private const string SYSTEM_COMPASS_ISOPEN = "compass.isopen";
 
-        private static string m_TempFile = ("./config/server") + ".ini";
+        private static string m_TempFile = "./config/server.ini";
 
         public static string s_LauncherUrl = "";          //登陆器更新URL
         public static string s_GameUrl = "";              //强更URL
