@@ -44,7 +44,7 @@ public class MainFormTests
         using (TestServer server = new TestServer())
         {
             new MainForm7k7k().fnEnterGame("userid=42&token=abc");
-            StringAssert.StartsWith("operateid=6&status=1&macaddress=" + GameCache.MacAdress + "&puid=42&errormsg=108", server.Compass("launcher", 1)[0]);
+            StringAssert.StartsWith("operateid=6&status=1&macaddress=" + GameCache.MacAddress + "&puid=42&errormsg=108", server.Compass("launcher", 1)[0]);
         }
     }
 
@@ -129,7 +129,7 @@ public class MainFormTests
             closer.Dispose();
             Assert.IsNotNull(shown);
             Assert.IsTrue(form.Visible);
-            StringAssert.StartsWith("operateid=6&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=107", server.Compass("launcher", 1)[0]);
+            StringAssert.StartsWith("operateid=6&status=1&macaddress=" + GameCache.MacAddress + "&errormsg=107", server.Compass("launcher", 1)[0]);
             StringAssert.EndsWith("[ERROR] 登陆失败，验证账户失败，参数为空" + Environment.NewLine, File.ReadAllText(Path.Combine(Home, "log/launcher.log")));
         }
     }

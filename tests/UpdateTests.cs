@@ -150,8 +150,8 @@ public class UpdateTests
         Assert.AreEqual(ErrorCode.GAME_UPDATE_CONFIG_ERROR, Game(-1, "resall3=nosize", out progress).Code);
         Assert.AreEqual(ErrorCode.GAME_UPDATE_DOWNLOAD_FAILED, Game(1, null, out progress, "/g/3.zip").Code);
         Assert.AreEqual(ErrorCode.GAME_UPDATE_DOWNLOAD_FAILED, Game(1, null, out progress, "/g/2.zip").Code);
-        CollectionAssert.IsSupersetOf(m_Server.Compass("gameupdate", 8), new[] { "operateid=4&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=104",
-            "operateid=1&status=1&macaddress=" + GameCache.MacAdress + "&errormsg=105",
-            "operateid=3&status=1&macaddress=" + GameCache.MacAdress + "&zipname=2_3&errormsg=106" });
+        CollectionAssert.IsSupersetOf(m_Server.Compass("gameupdate", 8), new[] { "operateid=4&status=1&macaddress=" + GameCache.MacAddress + "&errormsg=104",
+            "operateid=1&status=1&macaddress=" + GameCache.MacAddress + "&errormsg=105",
+            "operateid=3&status=1&macaddress=" + GameCache.MacAddress + "&zipname=2_3&errormsg=106" });
     }
 }

@@ -61,20 +61,20 @@ namespace Garvero.Toc.Launcher.My7k7k
             else
             {
                 string userid = null;
-                string[] strArray = content.Split(new char[] { '&' });
-                if ((strArray != null) && (strArray.Length != 0))
+                string[] pairs = content.Split(new char[] { '&' });
+                if ((pairs != null) && (pairs.Length != 0))
                 {
-                    for (int i = 0; i < strArray.Length; i++)
+                    for (int i = 0; i < pairs.Length; i++)
                     {
-                        string str2 = strArray[i];
-                        if (!string.IsNullOrEmpty(str2))
+                        string pair = pairs[i];
+                        if (!string.IsNullOrEmpty(pair))
                         {
-                            string[] strArray2 = str2.Split(new char[] { '=' });
-                            if ((strArray2 != null) && (strArray2.Length >= 2))
+                            string[] keyValue = pair.Split(new char[] { '=' });
+                            if ((keyValue != null) && (keyValue.Length >= 2))
                             {
-                                if ("userid".Equals(strArray2[0]))
+                                if ("userid".Equals(keyValue[0]))
                                 {
-                                    userid = strArray2[1];
+                                    userid = keyValue[1];
                                 }
                             }
                         }

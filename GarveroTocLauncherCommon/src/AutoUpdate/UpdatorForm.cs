@@ -87,14 +87,14 @@ namespace Garvero.Toc.Launcher.Common.AutoUpdate
 
             if (Opacity < 1)
             {
-                double muti = Opacity + 0.2;
-                if (muti > 1)
+                double opacity = Opacity + 0.2;
+                if (opacity > 1)
                 {
                     Opacity = 1;
                 }
                 else
                 {
-                    Opacity += muti;
+                    Opacity += opacity;
                 }
             }
 

@@ -6,29 +6,29 @@ namespace Garvero.Toc.Launcher.Common.Common
 {
     public class FileHelper
     {
-        public static List<string> GetFiles(string dirPath, string fileter, bool recursive)
+        public static List<string> GetFiles(string dirPath, string filter, bool recursive)
         {
             List<string> files = null;
             if ( Directory.Exists(dirPath) )
             {
-                files = new List<string>(Directory.GetFiles(dirPath, fileter));
+                files = new List<string>(Directory.GetFiles(dirPath, filter));
                 if ( recursive )
                 {
                     foreach ( string subDir in Directory.GetDirectories(dirPath) )
-                        files.AddRange(GetFiles(subDir, fileter, recursive));
+                        files.AddRange(GetFiles(subDir, filter, recursive));
                 }
             }
 
             return files;
         }
 
-        public static string GetFileName(string path, bool includeExtenion)
+        public static string GetFileName(string path, bool includeExtension)
         {
             string tempPath = path.Replace('\\', '/');
             int begIndex = tempPath.LastIndexOf('/') + 1;
             int dotIndex = tempPath.LastIndexOf('.');
             int endIndex = dotIndex - 1;
-            if ( includeExtenion || dotIndex < begIndex )
+            if ( includeExtension || dotIndex < begIndex )
                 endIndex = tempPath.Length - 1;
             return tempPath.Substring(begIndex, endIndex - begIndex + 1);
         }
@@ -39,9 +39,9 @@ namespace Garvero.Toc.Launcher.Common.Common
             return tempPath.Substring(0, tempPath.LastIndexOf('/') + 1);
         }
 
-        public static void CreateFolder(string path, bool bRestrist, bool recursive)
+        public static void CreateFolder(string path, bool recreate, bool recursive)
         {
-            if ( bRestrist && Directory.Exists(path) )
+            if ( recreate && Directory.Exists(path) )
             {
                 Directory.Delete(path, recursive);
             }
@@ -52,9 +52,9 @@ namespace Garvero.Toc.Launcher.Common.Common
             }
         }
 
-        public static void CreateFile(string path, bool bRestrist)
+        public static void CreateFile(string path, bool recreate)
         {
-            if ( bRestrist )
+            if ( recreate )
             {
                 File.Delete(path);
                 File.Create(path).Dispose();

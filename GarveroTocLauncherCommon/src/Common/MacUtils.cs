@@ -45,10 +45,10 @@ namespace Garvero.Toc.Launcher.Common.Common
             string mac = null;
             foreach ( NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces() )
             {
-                string phyAdress = ni.GetPhysicalAddress().ToString();
-                if ( !string.IsNullOrEmpty(phyAdress) && !"000000000000".Equals(phyAdress) )
+                string physicalAddress = ni.GetPhysicalAddress().ToString();
+                if ( !string.IsNullOrEmpty(physicalAddress) && !"000000000000".Equals(physicalAddress) )
                 {
-                    mac = phyAdress;
+                    mac = physicalAddress;
                     break;
                 }
             }

@@ -23,7 +23,7 @@ namespace Garvero.Toc.Launcher.Common.Compress
                 builder.Append("&spid=").Append(GameCache.m_SubPid);
                 builder.Append("&operateid=").Append((int)typeId);
                 builder.Append("&status=").Append((int)status);
-                builder.Append("&macaddress=").Append(GameCache.MacAdress);
+                builder.Append("&macaddress=").Append(GameCache.MacAddress);
                 if ( !string.IsNullOrEmpty(puid) )
                     builder.Append("&puid=").Append(puid);
                 if ( !string.IsNullOrEmpty(errorMsg) )
@@ -50,7 +50,7 @@ namespace Garvero.Toc.Launcher.Common.Compress
                 builder.Append("&spid=").Append(GameCache.m_SubPid);
                 builder.Append("&operateid=").Append((int)typeId);
                 builder.Append("&status=").Append((int)status);
-                builder.Append("&macaddress=").Append(GameCache.MacAdress);
+                builder.Append("&macaddress=").Append(GameCache.MacAddress);
                 if ( null != zipList && zipList.Count > 0 )
                 {
                     StringBuilder zipBuilder = new StringBuilder(zipList[0].m_FileName);

@@ -8,7 +8,7 @@ namespace Garvero.Toc.Launcher.Common.Config
 
         public static int m_Pid;
         public static int m_SubPid;
-        public static string MacAdress
+        public static string MacAddress
         {
             get
             {

@@ -155,12 +155,12 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
                     progress.m_MaxValue = 0;
                     ManualResetEvent mre = new ManualResetEvent(false);
                     DownloadTask task = new DownloadTask(differDownloadInfos.Count);
-                    task.m_EventX = mre;
+                    task.m_FinishEvent = mre;
                     for (int i = 0; i < differDownloadInfos.Count; ++i)
                     {
                         DownloadInfo info = differDownloadInfos[i];
                         progress.m_MaxValue += info.m_FileSize;
-                        DownladTaskParam param = new DownladTaskParam();
+                        DownloadTaskParam param = new DownloadTaskParam();
                         param.m_DownloadInfo = info;
                         param.m_ProgressInfo = progress;
                         SimpleThreadPool.AddTask(task.Download, param);
@@ -192,7 +192,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
                 Logger.Debug("[game update]开始解压文件，当前版本号：" + curVersion);
                 progress.m_Txt = "正在解压文件，请稍后...";
                 progress.m_Value = 0;
-                alldownloadInfos.Sort(OnSortDownladList);
+                alldownloadInfos.Sort(OnSortDownloadList);
                 for (int i = 0; i < alldownloadInfos.Count; ++i)
                 {
                     #region unzip
@@ -228,7 +228,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
             return result;
         }
 
-        private static Int32 OnSortDownladList(DownloadInfo a, DownloadInfo b)
+        private static Int32 OnSortDownloadList(DownloadInfo a, DownloadInfo b)
         {
             if(a.m_Version > b.m_Version)
             {
@@ -242,7 +242,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
         }
     }
 
-    class DownladTaskParam
+    class DownloadTaskParam
     {
         public DownloadInfo m_DownloadInfo;
         public ProgressInfo m_ProgressInfo;
@@ -250,7 +250,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
 
     class DownloadTask
     {
-        public ManualResetEvent m_EventX;
+        public ManualResetEvent m_FinishEvent;
         public static Int32 m_CurCount;
         public static Int32 m_MaxCount;
         public Exception m_Error;
@@ -263,7 +263,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
 
         public void Download(Object obj)
         {
-            DownladTaskParam param = (DownladTaskParam)obj;
+            DownloadTaskParam param = (DownloadTaskParam)obj;
             try
             {
                 DownloadHelper.DownloadFile(param.m_DownloadInfo.FileFullUrl, param.m_DownloadInfo.SaveFullUrl, ref param.m_ProgressInfo.m_Value);
@@ -275,7 +275,7 @@ namespace Garvero.Toc.Launcher.Common.GameUpdate
             Interlocked.Increment(ref m_CurCount);
             if (m_CurCount == m_MaxCount)
             {
-                m_EventX.Set();
+                m_FinishEvent.Set();
             }
         }
     }
