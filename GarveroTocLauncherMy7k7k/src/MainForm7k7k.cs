@@ -209,7 +209,7 @@ namespace Garvero.Toc.Launcher.My7k7k
             this.progressBar.BackColor = Color.Transparent;
             this.progressBar.BackgroundImage = Resources.jindutiao1;
             this.progressBar.BackgroundImageLayout = ImageLayout.Center;
-            this.progressBar.ForgroundImage = Resources.jindutiao2;
+            this.progressBar.ForegroundImage = Resources.jindutiao2;
             this.progressBar.Location = new Point(0x5b, 0x264);
             this.progressBar.MaxValue = 0;
             this.progressBar.Name = "progressBar";

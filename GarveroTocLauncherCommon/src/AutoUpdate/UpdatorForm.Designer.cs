@@ -51,7 +51,7 @@ namespace Garvero.Toc.Launcher.Common.AutoUpdate
             // 
             this.progressBar.BackgroundImage = global::Garvero.Toc.Launcher.Common.Properties.Resources.jindutiao_1_2;
             this.progressBar.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-            this.progressBar.ForgroundImage = global::Garvero.Toc.Launcher.Common.Properties.Resources.jindutiao_1_3;
+            this.progressBar.ForegroundImage = global::Garvero.Toc.Launcher.Common.Properties.Resources.jindutiao_1_3;
             this.progressBar.Location = new System.Drawing.Point(43, 147);
             this.progressBar.MaxValue = 0;
             this.progressBar.Name = "progressBar";

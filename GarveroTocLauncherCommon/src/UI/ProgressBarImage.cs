@@ -15,7 +15,7 @@ namespace Garvero.Toc.Launcher.Common.UI
         [Bindable(true)]
         [Localizable(true)]
         [System.IO.IODescription("Forground")]
-        public Image ForgroundImage { get; set; }
+        public Image ForegroundImage { get; set; }
 
         public ProgressBarImage()
         {
@@ -24,7 +24,7 @@ namespace Garvero.Toc.Launcher.Common.UI
 
         public void PaintProgressBar()
         {
-            if (this.BackgroundImage == null || this.ForgroundImage == null || !this.IsHandleCreated)
+            if (this.BackgroundImage == null || this.ForegroundImage == null || !this.IsHandleCreated)
             {
                 return;
             }
@@ -41,10 +41,10 @@ namespace Garvero.Toc.Launcher.Common.UI
             using(Graphics g = Graphics.FromImage(this.BackgroundImage))
             {
                 double tmp = m_Value / ((double)m_MaxValue);
-                int tmpWidth = Convert.ToInt32(this.ForgroundImage.Width * tmp);
-                Rectangle d = new Rectangle(0, 0, tmpWidth, this.ForgroundImage.Height);
-                Rectangle s = new Rectangle(0, 0, tmpWidth, this.ForgroundImage.Height);
-                g.DrawImage(this.ForgroundImage, d, s, GraphicsUnit.Pixel);
+                int tmpWidth = Convert.ToInt32(this.ForegroundImage.Width * tmp);
+                Rectangle d = new Rectangle(0, 0, tmpWidth, this.ForegroundImage.Height);
+                Rectangle s = new Rectangle(0, 0, tmpWidth, this.ForegroundImage.Height);
+                g.DrawImage(this.ForegroundImage, d, s, GraphicsUnit.Pixel);
             }
         }
 
